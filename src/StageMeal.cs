@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.Animations;
-using UnityEngine.Video;
 
 /// <summary>
 /// Served meal. When the player stands in its sphere and looks at it, Submit eats it and hands
