@@ -220,7 +220,7 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The player standing on the ground at the origin, its camera carrying the image effects.
+    /// The player at the origin, its camera carrying the image effects, and the floor it stands on.
     /// </summary>
     static GameObject Player()
     {

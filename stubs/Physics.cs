@@ -6,9 +6,6 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force,
-        Acceleration,
-        Impulse,
         VelocityChange
     }
 
