@@ -10,7 +10,7 @@ using Xunit;
 /// <summary>
 /// Plays the example's scenes frame by frame, with a persistentDataPath of the test's own.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     protected readonly string data = Directory.CreateTempSubdirectory().FullName;
 
@@ -20,6 +20,11 @@ public abstract class GameTest
         Time.timeScale = 1f;
         Scenes.Register();
         Host.log.Clear();
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(data, true);
     }
 
     protected static GameObject Get(string name)
