@@ -100,8 +100,8 @@ public class GameOptionsController : MonoBehaviour
         // Defaults copy the current display mode, resolution and quality level, so restoring them
         // keeps the present screen setup.
         options.fullScreen = Screen.fullScreen;
-        options.screenWidth = Screen.currentResolution.width;
-        options.screenHeight = Screen.currentResolution.height;
+        options.screenWidth = Screen.width;
+        options.screenHeight = Screen.height;
         options.qualityLevel = QualitySettings.GetQualityLevel();
         options.musicVolume = 1f;
         options.sfxVolume = 1f;

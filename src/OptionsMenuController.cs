@@ -33,7 +33,7 @@ public class OptionsMenuController : MonoBehaviour
         screenResolutions.Clear();
         int current = 0;
         Resolution[] scrRes = Screen.resolutions;
-        Resolution curRes = Screen.currentResolution;
+        Resolution curRes = new Resolution { width = Screen.width, height = Screen.height };
 
         Resolution lastRes = new Resolution();
         for (int i = 0; i < scrRes.Length; i++)

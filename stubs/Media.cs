@@ -150,6 +150,8 @@ namespace UnityEngine
 
         public static Resolution currentResolution { get; private set; } = resolutions[resolutions.Length - 1];
         public static bool fullScreen { get; private set; }
+        public static int width => currentResolution.width;
+        public static int height => currentResolution.height;
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
