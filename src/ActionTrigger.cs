@@ -23,18 +23,16 @@ public class ActionTrigger : MonoBehaviour
         if (collider.gameObject.layer == gameObject.layer)
         {
             ColorCube cube = collider.gameObject.GetComponent<ColorCube>();
-            if ((bool)cube && !cube.KeepActive() && cube.CanDoAction())
+            if (cube && !cube.KeepActive() && cube.CanDoAction())
             {
                 cube.ActionHit(reactionStrength, Time.time);
 
                 if (cube.cubeColor == ColorCube.CubeColor.yellow) {
-                    var vel = rb.velocity;
                     // Only boosts when not already rising faster than 1, and only off a cube below
                     // the player. Horizontal velocity is kept.
-                    if (vel.y <= 1)
+                    if (rb.velocity.y <= 1)
                     {
-                        var pos = cube.transform.position;
-                        if (pos.y < playerController.transform.position.y)
+                        if (cube.transform.position.y < playerController.transform.position.y)
                         {
                             rb.velocity = new Vector3(rb.velocity.x, playerController.highJump, rb.velocity.z);
                             playerController.audioSource.PlayOneShot(playerController.highJumpSound);

@@ -24,9 +24,8 @@ public class BulletManager : MonoBehaviour
     {
         var bullet = NewBullet();
         // Rotation must be set before the velocity below reads transform.forward.
-        var t = bullet.transform;
-        t.position = position;
-        t.rotation = rotation;
+        bullet.transform.position = position;
+        bullet.transform.rotation = rotation;
         var react = bullet.GetComponent<HitReaction>();
         if (react)
         {

@@ -34,8 +34,7 @@ public class BulletParticleManager : MonoBehaviour
 
         if (particleEffect)
         {
-            var t = particleEffect.transform;
-            t.position = position;
+            particleEffect.transform.position = position;
             particleEffect.Emit();
         }
     }

@@ -242,8 +242,7 @@ public class IntroCutscene : MonoBehaviour
 
         if (pressStartCutscene.mainCamera.position.y < startLevelCutscene.lowerLimitY)
         {
-            float bloomThreshold = startLevelCutscene.bloomOptimized.threshold;
-            startLevelCutscene.bloomOptimized.threshold = Mathf.Lerp(bloomThreshold, 0f, startLevelCutscene.whiteScreenSmoothing);
+            startLevelCutscene.bloomOptimized.threshold = Mathf.Lerp(startLevelCutscene.bloomOptimized.threshold, 0f, startLevelCutscene.whiteScreenSmoothing);
 
             startLevelCutscene.whiteScreen.gameObject.SetActive(true);
 

@@ -16,8 +16,7 @@ public class ParticleEffect : MonoBehaviour
         particleAmmount = new int[particleSystems.Length];
 	    for (int j = 0; j < particleSystems.Length; ++j)
 	    {
-	        ParticleSystem.EmissionModule em = particleSystems[j].emission;
-	        ParticleSystem.Burst[] bursts = new ParticleSystem.Burst[em.burstCount];
+	        ParticleSystem.Burst[] bursts = new ParticleSystem.Burst[particleSystems[j].emission.burstCount];
 	        particleSystems[j].emission.GetBursts(bursts);
             if (bursts.Length > 0)
             {
