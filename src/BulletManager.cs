@@ -52,7 +52,7 @@ public class BulletManager : MonoBehaviour
             if (!bullets[i].activeSelf)
             {
                 bullets[i].SetActive(true);
-                bullets[i].transform.localScale = new Vector3(1, 1, 1);
+                bullets[i].transform.localScale = Vector3.one;
                 return bullets[i];
             }
         }

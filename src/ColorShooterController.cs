@@ -96,7 +96,7 @@ public class ColorShooterController : MonoBehaviour
     {
         transform.position = checkpoint.transform.position;
         transform.rotation = checkpoint.transform.rotation;
-        rb.velocity = new Vector3(0f, 0f, 0f);
+        rb.velocity = Vector3.zero;
         foreach (PropController prop in props)
         {
             prop.Reset();

@@ -28,8 +28,8 @@ public class InteractableHyperlink : MonoBehaviour
         {
             // Both vectors are flattened to the horizontal plane, so looking up or down does not
             // change the facing test.
-            Vector3 dir = Vector3.ProjectOnPlane(playerTransform.forward, new Vector3(0, 1, 0));
-            Vector3 dirToButton = Vector3.ProjectOnPlane(transform.position - playerTransform.position, new Vector3(0, 1, 0));
+            Vector3 dir = Vector3.ProjectOnPlane(playerTransform.forward, Vector3.up);
+            Vector3 dirToButton = Vector3.ProjectOnPlane(transform.position - playerTransform.position, Vector3.up);
             // A margin of 0.8 means facing within about 37 degrees of the spot. If the player
             // stands directly above it, dirToButton is zero and this fails.
             if (Vector3.Dot(dir.normalized, dirToButton.normalized) > cameraLookMargin)

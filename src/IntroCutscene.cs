@@ -250,7 +250,7 @@ public class IntroCutscene : MonoBehaviour
 
             if (startLevelCutscene.whiteScreen.color.a > startLevelCutscene.whiteMargin)
             {
-                startLevelCutscene.whiteScreen.color = new Color(1f, 1f, 1f, 1f);
+                startLevelCutscene.whiteScreen.color = Color.white;
                 startLevelCutscene.loadingText.SetActive(true);
                 SceneManager.LoadScene(loadStage);
             }

@@ -159,11 +159,11 @@ public class IntroStageSelect : MonoBehaviour
             playerController.transform.rotation = Quaternion.Lerp(playerController.transform.rotation,
                 Quaternion.LookRotation(
                     Vector3.ProjectOnPlane(monitors[stageSelection].position - playerTransform.position,
-                        new Vector3(0f, 1f, 0f)),
-                    new Vector3(0f, 1f, 0f)), cameraSmoothing);
+                        Vector3.up),
+                    Vector3.up), cameraSmoothing);
             mainCamera.transform.rotation = Quaternion.Lerp(mainCamera.transform.rotation,
                 Quaternion.LookRotation(Vector3.ProjectOnPlane(monitors[stageSelection].position - mainCamera.transform.position, playerTransform.right),
-                    new Vector3(0f, 1f, 0f)), cameraSmoothing);
+                    Vector3.up), cameraSmoothing);
 
             stageLock.SetActive(stageLocked[stageSelection]);
             mainCamera.fieldOfView = Mathf.Lerp(mainCamera.fieldOfView, stageSelectFov, fovSmoothing);
@@ -186,14 +186,14 @@ public class IntroStageSelect : MonoBehaviour
                 playerController.transform.rotation = Quaternion.Lerp(playerController.transform.rotation,
                     Quaternion.LookRotation(
                         Vector3.ProjectOnPlane(stageMeals[stageSelection].transform.position - playerTransform.position,
-                            new Vector3(0f, 1f, 0f)),
-                        new Vector3(0f, 1f, 0f)), cameraSmoothing);
+                            Vector3.up),
+                        Vector3.up), cameraSmoothing);
 
                 mainCamera.transform.rotation = Quaternion.Lerp(mainCamera.transform.rotation,
                     Quaternion.LookRotation(
                         Vector3.ProjectOnPlane(stageMeals[stageSelection].transform.position - mainCamera.transform.position,
                         playerTransform.right),
-                        new Vector3(0f, 1f, 0f)),
+                        Vector3.up),
                     cameraSmoothing);
 
                 // Compares against the unflattened direction to the meal. Once within
@@ -201,7 +201,7 @@ public class IntroStageSelect : MonoBehaviour
                 if (Quaternion.Angle(mainCamera.transform.rotation,
                         Quaternion.LookRotation(
                             stageMeals[stageSelection].transform.position - mainCamera.transform.position,
-                            new Vector3(0f, 1f, 0f))) <
+                            Vector3.up)) <
                     cameraLookMargin)
                 {
                     cameraControl = false;
@@ -216,8 +216,8 @@ public class IntroStageSelect : MonoBehaviour
             transform.rotation = Quaternion.Lerp(transform.rotation,
                 Quaternion.LookRotation(
                     Vector3.ProjectOnPlane(playerTransform.position - transform.position,
-                        new Vector3(0f,1f,0f)),
-                        new Vector3(0f, 1f, 0f)), lookSmoothing);
+                        Vector3.up),
+                        Vector3.up), lookSmoothing);
 
             if (!stageSelect)
             {

@@ -10,7 +10,7 @@ public class Pickup : MonoBehaviour
 
     void Update()
     {
-        transform.Rotate(new Vector3(0f, 1f, 0f), spinSpeed * Time.deltaTime);
+        transform.Rotate(Vector3.up, spinSpeed * Time.deltaTime);
     }
 
     void OnTriggerEnter(Collider collider)

@@ -26,8 +26,8 @@ public class PlayerMovementController : MonoBehaviour
 
     void Update()
     {
-        transform.Rotate(new Vector3(0f, 1f, 0f), Input.GetAxis("Mouse X") * mouseLook.XSensitivity);
-        cameraTransform.Rotate(new Vector3(1f, 0f, 0f), -Input.GetAxis("Mouse Y") * mouseLook.YSensitivity);
+        transform.Rotate(Vector3.up, Input.GetAxis("Mouse X") * mouseLook.XSensitivity);
+        cameraTransform.Rotate(Vector3.right, -Input.GetAxis("Mouse Y") * mouseLook.YSensitivity);
 
         // The vertical velocity is kept, so gravity and jumps still act.
         Vector3 move = (transform.right * Input.GetAxis("Horizontal") + transform.forward * Input.GetAxis("Vertical")) * speed;

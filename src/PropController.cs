@@ -18,10 +18,10 @@ public class PropController : MonoBehaviour
     /// </summary>
     public void Reset()
     {
-        rb.velocity = new Vector3(0f, 0f, 0f);
+        rb.velocity = Vector3.zero;
         rb.position = startPosition;
         rb.rotation = startRotation;
-        rb.angularVelocity = new Vector3(0f, 0f, 0f);
+        rb.angularVelocity = Vector3.zero;
         gameObject.SetActive(true);
     }
 }

@@ -149,6 +149,8 @@ namespace UnityEngine
             this.b = b;
             this.a = a;
         }
+
+        public static Color white => new Color(1f, 1f, 1f, 1f);
     }
 
     public static class Random
