@@ -24,10 +24,10 @@ public class OptionsMenuController : MonoBehaviour
 
     public void SetupOptionsMenu()
     {
-        GameOptionsController.GameOptions g = optionsController.GetSettings();
+        GameOptionsController.GameOptions options = optionsController.GetSettings();
 
-        mouseSensitivity.value = g.mouseSensitivity;
-        fullscreen.isOn = g.fullScreen;
+        mouseSensitivity.value = options.mouseSensitivity;
+        fullscreen.isOn = options.fullScreen;
 
         screenResolution.ClearOptions();
         screenResolutions.Clear();
@@ -56,13 +56,13 @@ public class OptionsMenuController : MonoBehaviour
         qualitySettings.ClearOptions();
         for (int i = 0; i < quaLevels.Length; i++)
             qualitySettings.options.Add(new Dropdown.OptionData() { text = quaLevels[i] });
-        qualitySettings.value = g.qualityLevel;
+        qualitySettings.value = options.qualityLevel;
 
         qualitySettings.RefreshShownValue();
         qualitySettings.Hide();
 
-        musicVolume.value = Mathf.Lerp(0, 1, Mathf.Pow(10, 1 + g.musicVolume / 80) / 10);
-        sfxVolume.value = Mathf.Lerp(0, 1, Mathf.Pow(10, 1 + g.sfxVolume / 80) / 10);
+        musicVolume.value = Mathf.Lerp(0, 1, Mathf.Pow(10, 1 + options.musicVolume / 80) / 10);
+        sfxVolume.value = Mathf.Lerp(0, 1, Mathf.Pow(10, 1 + options.sfxVolume / 80) / 10);
     }
 
     public void ApplySettings()

@@ -7,13 +7,13 @@ using UnityEngine;
 public class ParticleEffect : MonoBehaviour
 {
     private ParticleSystem[] particleSystems;
-    private int[] particleAmmount;
+    private int[] particleAmount;
 
     // Use this for initialization
     private void Start () 
 	{
         particleSystems = transform.GetComponentsInChildren<ParticleSystem>();
-        particleAmmount = new int[particleSystems.Length];
+        particleAmount = new int[particleSystems.Length];
 	    for (int j = 0; j < particleSystems.Length; ++j)
 	    {
 	        ParticleSystem.Burst[] bursts = new ParticleSystem.Burst[particleSystems[j].emission.burstCount];
@@ -21,11 +21,11 @@ public class ParticleEffect : MonoBehaviour
             if (bursts.Length > 0)
             {
                 // Uses only the minCount of the first burst. Systems without bursts emit nothing.
-                particleAmmount[j] = bursts[0].minCount;
+                particleAmount[j] = bursts[0].minCount;
             }
             else
             {
-                particleAmmount[j] = 0;
+                particleAmount[j] = 0;
             }
 	    }
 	}
@@ -36,7 +36,7 @@ public class ParticleEffect : MonoBehaviour
         // Relies on the arrays filled in Start.
         for (int i = 0; i < particleSystems.Length; ++i)
         {
-            particleSystems[i].Emit(particleAmmount[i]);
+            particleSystems[i].Emit(particleAmount[i]);
         }
     }
 }
