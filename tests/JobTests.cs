@@ -12,7 +12,7 @@ using Xunit;
 public class JobTests : GameTest
 {
     [Fact]
-    public void J1_TitleMenuSwitchesPanelsSoundsStartsAndQuits()
+    public void TitleMenuSwitchesPanelsSoundsStartsAndQuits()
     {
         Load("Title");
         Assert.True(Get("Title").activeSelf);
@@ -43,7 +43,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J2_PauseMenuStopsTimeResumesAndLeavesForTheTitle()
+    public void PauseMenuStopsTimeResumesAndLeavesForTheTitle()
     {
         Load("Stage");
         Press("Cancel");
@@ -68,7 +68,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J3_OptionsAreStoredAppliedShownAndRestored()
+    public void OptionsAreStoredAppliedShownAndRestored()
     {
         File.WriteAllText(Path.Combine(data, "options.dat"), "{\"mouseSensitivity\":3,\"fullScreen\":true,\"screenWidth\":1280,\"screenHeight\":720,\"qualityLevel\":2,\"musicVolume\":-20,\"sfxVolume\":0}");
         Load("Title");
@@ -104,7 +104,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J4_MainMenuShowsItsPanelsAndOpensTheJamPage()
+    public void MainMenuShowsItsPanelsAndOpensTheJamPage()
     {
         Load("Menu");
         Click("InstructionsButton");
@@ -126,7 +126,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J5_LinksOpenTheirPages()
+    public void LinksOpenTheirPages()
     {
         Load("Title");
         Click("Link");
@@ -143,7 +143,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J6_IntroShowsPressStartAndSubmitOpensTheDoors()
+    public void IntroShowsPressStartAndSubmitOpensTheDoors()
     {
         Load("Hub");
         var movement = Get<PlayerMovementController>("Player");
@@ -158,7 +158,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J7_HostCharacterServesTheChosenStagesMeal()
+    public void HostCharacterServesTheChosenStagesMeal()
     {
         LoadHubAfterIntro();
         var movement = Get<PlayerMovementController>("Player");
@@ -194,7 +194,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J8_EatingAMealStartsTheLevel()
+    public void EatingAMealStartsTheLevel()
     {
         LoadHubAfterIntro();
         var movement = Get<PlayerMovementController>("Player");
@@ -226,7 +226,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J9_BulletsFlyAlongTheShootPointAndSplashTheirColour()
+    public void BulletsFlyAlongTheShootPointAndSplashTheirColour()
     {
         Load("Stage");
         Hold("Vertical", 1f, 45);
@@ -251,7 +251,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_PickupsUnlockSelectAndShowTheirColour()
+    public void PickupsUnlockSelectAndShowTheirColour()
     {
         Load("Stage");
         var shooter = Get<ColorShooterController>("Player");
@@ -276,7 +276,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_YellowCubeThrowsThePlayerUpAndBlueCubeSoundsByDistance()
+    public void YellowCubeThrowsThePlayerUpAndBlueCubeSoundsByDistance()
     {
         Load("Stage");
         Hold("Horizontal", 1f, 40);
@@ -291,7 +291,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_RestartPutsThePlayerAtTheLastCheckpointAndThePropsBack()
+    public void RestartPutsThePlayerAtTheLastCheckpointAndThePropsBack()
     {
         Load("Stage");
         Hold("Vertical", 1f, 170);
@@ -307,7 +307,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_MovementWalksAndTurnsWithTheSensitivityOptionsSet()
+    public void MovementWalksAndTurnsWithTheSensitivityOptionsSet()
     {
         Load("Stage");
         Press("Cancel");
@@ -330,7 +330,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_LoadGameLoadsItsLevelOnceItsFlagIsActive()
+    public void LoadGameLoadsItsLevelOnceItsFlagIsActive()
     {
         Load("Menu");
         Play(3);
